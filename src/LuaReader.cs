@@ -41,6 +41,9 @@ end";
 
         private global::LuaInterface.Lua luaRuntime;
 
+        // The count of the runtime's own globals, which are not the chunk's variables.
+        private int runtimeVariableCount;
+
         private LuaReader(string chunk)
         {
             if (chunk == null)
@@ -49,6 +52,7 @@ end";
             }
 
             this.luaRuntime = new global::LuaInterface.Lua();
+            this.runtimeVariableCount = this.luaRuntime.GetTable("_G").Keys.Count;
 
             try
             {
@@ -94,8 +98,7 @@ end";
         {
             get
             {
-                // Remove the "_G" reference to the global table.
-                return this.luaRuntime.GetTable("_G").Keys.Count - 1;
+                return this.luaRuntime.GetTable("_G").Keys.Count - this.runtimeVariableCount;
             }
         }
 

@@ -1,0 +1,60 @@
+namespace System.Lua.Tests
+{
+    using System.IO;
+    using Xunit;
+
+    public class LuaWriterTests
+    {
+        private static string Write(Action<LuaWriter> write)
+        {
+            var text = new StringWriter();
+            write(LuaWriter.Create(text));
+            return text.ToString();
+        }
+
+        [Fact]
+        public void WritesLiteralsAndTable()
+        {
+            string lua = Write(writer =>
+            {
+                writer.WriteStartAssignment("t");
+                writer.WriteStartTable();
+                foreach (object value in new object[] { null, 42, 1.5, true, new DateTime(1970, 1, 2), "abc" })
+                {
+                    writer.WriteStartTableField();
+                    writer.WriteLiteralExpression(value);
+                    writer.WriteEndTableField();
+                }
+
+                writer.WriteStartTableField(7);
+                writer.WriteLiteralExpression(false);
+                writer.WriteEndTableField();
+                writer.WriteStartTableField("name");
+                writer.WriteLiteralExpression("x");
+                writer.WriteEndTableField();
+                writer.WriteEndTable();
+                writer.WriteEndAssignment();
+            });
+
+            Assert.Equal(
+                "t = { nil, 42, 1.5, true, 86400, \"abc\", [7] = false, name = \"x\", }" + Environment.NewLine,
+                lua);
+        }
+
+        [Fact]
+        public void WritesLongBracketsWhereQuotesCannotHoldTheString()
+        {
+            Assert.Equal("[[say \"hi\"]]", Write(writer => writer.WriteLiteralExpression("say \"hi\"")));
+            Assert.Equal("[[a\nb]]", Write(writer => writer.WriteLiteralExpression("a\n]]]]b")));
+            Assert.Equal("[[c:\\] ]]", Write(writer => writer.WriteLiteralExpression("c:\\]")));
+        }
+
+        [Fact]
+        public void RejectsFieldNameThatIsNeitherIntNorString()
+        {
+            var ex = Assert.Throws<ArgumentException>(
+                () => Write(writer => writer.WriteStartTableField(1.5)));
+            Assert.StartsWith("A table field name must be an integer index or a string.", ex.Message);
+        }
+    }
+}
