@@ -95,7 +95,7 @@ namespace System.Lua
             Type type = value.GetType();
             if (LiteralTypes.Contains(type))
             {
-                this.Write(value);
+                this.Write(string.Format(CultureInfo.InvariantCulture, "{0}", value));
                 return;
             }
 

@@ -1,5 +1,6 @@
 namespace System.Lua.Tests
 {
+    using System.Globalization;
     using System.IO;
     using Xunit;
 
@@ -7,7 +8,8 @@ namespace System.Lua.Tests
     {
         private static string Write(Action<LuaWriter> write)
         {
-            var text = new StringWriter();
+            // A writer whose culture writes "1,5" must still get Lua's "1.5".
+            var text = new StringWriter(CultureInfo.GetCultureInfo("de-DE"));
             write(LuaWriter.Create(text));
             return text.ToString();
         }
