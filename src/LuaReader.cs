@@ -65,6 +65,7 @@ end";
             {
                 Trace.TraceError("Could not interpret Lua chunk: " + ex.Message);
                 Trace.TraceInformation("Chunk: " + chunk);
+                this.luaRuntime.Dispose();
                 throw new CouldNotInterpretException(Strings.CouldNotParseMessage, ex);
             }
         }

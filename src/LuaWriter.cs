@@ -4,6 +4,7 @@ namespace System.Lua
     using System.IO;
     using System.Linq;
     using System.Lua.Converters;
+    using System.Text.RegularExpressions;
 
     /// <summary>
     /// LuaWriter controls the writing process of Lua representation.
@@ -11,11 +12,10 @@ namespace System.Lua
     public sealed class LuaWriter : IDisposable
     {
         private const string nilExpression = "nil";
-        private const string longBracketStringLiteralFormat = "[[{0}]]";
+        private const string longBracketStringLiteralFormat = "[{1}[{0}]{1}]";
         private const string doubleQuoteStringLiteralFormat = "\"{0}\"";
-        private const string longBracketStringLiteralClose = "]]";
         private const string closingBracket = "]";
-        private const char space = ' ';
+        private const char equalsSign = '=';
 
         // Get the strings that require the long bracket string literal.
         private static readonly string[] NeedsLongBracket =
@@ -31,6 +31,15 @@ namespace System.Lua
                 typeof(long),
                 typeof(float),
                 typeof(double),
+            };
+
+        // Lua names, and the keywords that cannot be names.
+        private static readonly Regex Name = new Regex("^[A-Za-z_][A-Za-z0-9_]*$");
+        private static readonly string[] Keywords =
+            new[]
+            {
+                "and", "break", "do", "else", "elseif", "end", "false", "for", "function", "goto", "if", "in",
+                "local", "nil", "not", "or", "repeat", "return", "then", "true", "until", "while",
             };
 
         private TextWriter textWriter;
@@ -121,31 +130,26 @@ namespace System.Lua
         private void WriteStringLiteralExpression(string value)
         {
             bool canUseLongBracket = value.ContainsAny(NeedsLongBracket);
-            while (canUseLongBracket)
-            {
-                // If there is double "]]" in stream, it cannot be used because it would close the string.
-                value = value.Replace(longBracketStringLiteralClose, string.Empty);
+            string level = string.Empty;
 
-                if (value.Contains(longBracketStringLiteralClose))
-                {
-                    continue;
-                }
-                else
-                {
-                    break;
-                }
+            // If there is "]]" in stream, or it ends with "]", it would close the string, so the level ("[=[", "]=]") is raised.
+            while (canUseLongBracket && (value + closingBracket).Contains(closingBracket + level + closingBracket))
+            {
+                level += equalsSign;
             }
 
-            while (canUseLongBracket && value.EndsWith(closingBracket, StringComparison.OrdinalIgnoreCase))
+            // Lua skips a newline that follows the opening bracket, so a leading newline is written twice.
+            if (canUseLongBracket && (value[0] == '\r' || value[0] == '\n'))
             {
-                value += space;
+                value = value[0] + value;
             }
 
-            // Write ["[" "[" Stream "]" "]"]
+            // Write ["[" level "[" Stream "]" level "]"]
             this.Write(string.Format(
                 CultureInfo.InvariantCulture,
                 canUseLongBracket ? longBracketStringLiteralFormat : doubleQuoteStringLiteralFormat,
-                value));
+                value,
+                level));
         }
 
         /// <summary>
@@ -198,9 +202,16 @@ namespace System.Lua
                 this.Write(string.Format(CultureInfo.InvariantCulture, "[{0}] = ", fieldName));
             }
 
-            if (type == typeof(string))
+            if (type == typeof(string) && Name.IsMatch((string)fieldName) && !Keywords.Contains((string)fieldName))
             {
                 this.Write(string.Format(CultureInfo.InvariantCulture, "{0} = ", fieldName));
+            }
+            else if (type == typeof(string))
+            {
+                // A field name that is not a Lua name is written as a string index.
+                this.Write("[ ");
+                this.WriteStringLiteralExpression((string)fieldName);
+                this.Write(" ] = ");
             }
         }
 

@@ -11,7 +11,7 @@ namespace System.Lua.Converters
     /// </remarks>
     internal class PosixDateTimeConverter : LuaTypeConverter<DateTimeConverter>
     {
-        private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+        private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, 0, DateTimeKind.Utc);
 
         /// <summary>
         /// Determines whether this converter can convert an object to the provided type.
@@ -43,10 +43,11 @@ namespace System.Lua.Converters
             // It is not possible to convert to System.DateTime again.
             // Converting to string poses a problem because of the language setting
             // of the system, so it is necessary to circumvent them using the
-            // Math.Floor method.
+            // Math.Floor method. A local time is taken to UTC first, as the timestamp counts from the UTC epoch.
             if (targetType == typeof(string) && value is DateTime)
             {
-                return Math.Floor(((DateTime)value - Epoch).TotalSeconds).ToString(CultureInfo.InvariantCulture);
+                var dateTime = ((DateTime)value).Kind == DateTimeKind.Local ? ((DateTime)value).ToUniversalTime() : (DateTime)value;
+                return Math.Floor((dateTime - Epoch).TotalSeconds).ToString(CultureInfo.InvariantCulture);
             }
 
             return base.ConvertTo(value, targetType);

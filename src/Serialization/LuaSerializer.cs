@@ -41,6 +41,12 @@ namespace System.Lua.Serialization
 
         private static void SerializeValue(LuaWriter writer, object value)
         {
+            if (value == null)
+            {
+                SerializeLiteral(writer, value);
+                return;
+            }
+
             Type type = value.GetType();
 
             if (type.IsLiteral())
@@ -56,13 +62,13 @@ namespace System.Lua.Serialization
                 return;
             }
 
-            if (type.IsArray)
+            if (type.IsArray || value is IList)
             {
                 SerializeArray(writer, value);
                 return;
             }
 
-            if (type.IsClass)
+            if (type.IsClass || type.IsValueType)
             {
                 SerializeClass(writer, value);
             }
@@ -106,7 +112,7 @@ namespace System.Lua.Serialization
             foreach (var property in valueType.GetProperties())
             {
                 object[] attributes = property.GetCustomAttributes(typeof(LuaIgnoreAttribute), true);
-                if (attributes.Any())
+                if (attributes.Any() || property.GetIndexParameters().Any())
                 {
                     continue;
                 }

@@ -27,7 +27,7 @@ namespace System.Lua.Serialization
                 throw new ArgumentNullException("type");
             }
 
-            return type.IsPrimitive || type == typeof(string) || type == typeof(DateTime);
+            return type.IsPrimitive || type.IsEnum || type == typeof(decimal) || type == typeof(string) || type == typeof(DateTime);
         }
     }
 }

@@ -23,6 +23,39 @@ namespace System.Lua.Tests
             public string Hidden { get; set; }
         }
 
+        public enum Shade
+        {
+            Light,
+            Dark,
+        }
+
+        public struct Spot
+        {
+            public int X { get; set; }
+        }
+
+        public class Mixed
+        {
+            public Shade Shade { get; set; }
+
+            public decimal Price { get; set; }
+
+            public Spot Spot { get; set; }
+
+            public DateTime Local { get; set; }
+
+            public string[] Names { get; set; }
+
+            public Dictionary<string, string> Notes { get; set; }
+
+            public List<int> List { get; set; }
+
+            public string this[int index]
+            {
+                get { return this.Names[index]; }
+            }
+        }
+
         private static Part NewPart()
         {
             return new Part
@@ -64,6 +97,31 @@ namespace System.Lua.Tests
                 Assert.Equal(new DateTime(1970, 1, 1, 0, 1, 0), part.Made);
                 Assert.Equal("in", part.Inner.Name);
                 Assert.Null(part.Hidden);
+            }
+        }
+
+        [Fact]
+        public void SerializesValueTypesNullsListsAndClassesWithIndexer()
+        {
+            var mixed = new Mixed
+            {
+                Shade = Shade.Dark,
+                Price = 1.5m,
+                Spot = new Spot { X = 2 },
+                Local = new DateTime(1970, 1, 1, 0, 1, 0, DateTimeKind.Utc).ToLocalTime(),
+                Names = new[] { "a", null },
+                Notes = new Dictionary<string, string> { { "k", null } },
+                List = new List<int> { 3, 4 },
+            };
+            using (var reader = LuaReader.Create(Serialize(mixed)))
+            {
+                Assert.Equal(Shade.Dark, LuaSerializer.Deserialize<Shade>(reader, "p.Shade"));
+                Assert.Equal(1.5m, LuaSerializer.Deserialize<decimal>(reader, "p.Price"));
+                Assert.Equal(2.0, reader["p.Spot.X"]);
+                Assert.Equal(60.0, reader["p.Local"]);
+                Assert.Equal(new[] { "a" }, LuaSerializer.Deserialize<string[]>(reader, "p.Names"));
+                Assert.True(reader.IsVariableDefined("p.Notes"));
+                Assert.Equal(new[] { 3, 4 }, LuaSerializer.Deserialize<int[]>(reader, "p.List"));
             }
         }
 

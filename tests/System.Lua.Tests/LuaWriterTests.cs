@@ -44,11 +44,32 @@ namespace System.Lua.Tests
         }
 
         [Fact]
-        public void WritesLongBracketsWhereQuotesCannotHoldTheString()
+        public void WritesStringsAndFieldNamesThatReadBackUnchanged()
         {
             Assert.Equal("[[say \"hi\"]]", Write(writer => writer.WriteLiteralExpression("say \"hi\"")));
-            Assert.Equal("[[a\nb]]", Write(writer => writer.WriteLiteralExpression("a\n]]]]b")));
-            Assert.Equal("[[c:\\] ]]", Write(writer => writer.WriteLiteralExpression("c:\\]")));
+            var strings = new[] { "say \"hi\"", "a\n]]]]b", "c:\\]", "\nx]=", "a b", "end" };
+            string lua = Write(writer =>
+            {
+                writer.WriteStartAssignment("t");
+                writer.WriteStartTable();
+                foreach (string value in strings)
+                {
+                    writer.WriteStartTableField(value);
+                    writer.WriteLiteralExpression(value);
+                    writer.WriteEndTableField();
+                }
+
+                writer.WriteEndTable();
+                writer.WriteEndAssignment();
+            });
+
+            using (var reader = LuaReader.Create(lua))
+            {
+                foreach (string value in strings)
+                {
+                    Assert.Equal(value, reader["t." + value]);
+                }
+            }
         }
 
         [Fact]
