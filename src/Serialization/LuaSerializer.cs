@@ -62,16 +62,15 @@ namespace System.Lua.Serialization
                 return;
             }
 
-            if (type.IsArray || value is IList)
+            // Arrays and lists.
+            if (value is IList)
             {
                 SerializeArray(writer, value);
                 return;
             }
 
-            if (type.IsClass || type.IsValueType)
-            {
-                SerializeClass(writer, value);
-            }
+            // Classes and structs.
+            SerializeClass(writer, value);
         }
 
         private static void SerializeLiteral(LuaWriter writer, object value)
