@@ -1,7 +1,6 @@
 namespace System.Lua
 {
     using System.Diagnostics;
-    using System;
     using System.IO;
     using global::LuaInterface;
 
