@@ -77,8 +77,7 @@ namespace System.Lua.Converters
                 throw new ArgumentException("Value type mismatch", "value");
             }
 
-            var input = (string)value;
-            return CharRegex.Replace(input, x => EscapeCodes[x.Value[0]]); 
+            return CharRegex.Replace((string)value, x => EscapeCodes[x.Value[0]]);
         }
     }
 }

@@ -81,7 +81,7 @@ namespace System.Lua.Serialization
         private static void SerializeDictionary(LuaWriter writer, object value)
         {
             writer.WriteStartTable();
-            foreach (DictionaryEntry entry in ((IDictionary)value))
+            foreach (DictionaryEntry entry in (IDictionary)value)
             {
                 writer.WriteStartTableField(entry.Key);
                 SerializeValue(writer, entry.Value);
@@ -94,7 +94,7 @@ namespace System.Lua.Serialization
         private static void SerializeArray(LuaWriter writer, object value)
         {
             writer.WriteStartTable();
-            foreach (object element in ((IEnumerable)value))
+            foreach (object element in (IEnumerable)value)
             {
                 writer.WriteStartTableField();
                 SerializeValue(writer, element);
