@@ -11,7 +11,7 @@ namespace System.Lua.Converters
     /// </remarks>
     internal class PosixDateTimeConverter : LuaTypeConverter<DateTimeConverter>
     {
-        private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, 0, DateTimeKind.Utc);
+        private static readonly DateTime Epoch = DateTime.UnixEpoch;
 
         /// <summary>
         /// Determines whether this converter can convert an object to the provided type.
